@@ -60,11 +60,12 @@ public class ThreadedBlur : ThreadedJob
         _name = _inTexture.name;
 
         _outTexture = TextureBlurCache.Fetch(_name, _iterations, _radius);
-        // A cached result skips the copy and base.Start(). _foundTexture also makes ThreadFunction
-        // and OnFinished skip blurring and re-caching.
+        // A cached result skips the copy. _foundTexture also makes ThreadFunction and OnFinished
+        // skip blurring and re-caching.
         if (_outTexture != null)
         {
             _foundTexture = true;
+            base.Start();
             return;
         }
 
