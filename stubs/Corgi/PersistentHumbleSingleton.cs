@@ -2,31 +2,9 @@
 // level loads, where a newer one replaces (destroys) the older.
 using UnityEngine;
 
-public class PersistentHumbleSingleton<T> : MonoBehaviour where T : Component
+public class PersistentHumbleSingleton<T> : PersistentSingleton<T> where T : Component
 {
-    protected static T _instance;
-
-    /// <summary>
-    /// The live instance: the one in the scene, or a new one made on a new object.
-    /// </summary>
-    public static T Instance
-    {
-        get
-        {
-            if (_instance == null)
-            {
-                _instance = FindObjectOfType<T>();
-                if (_instance == null)
-                {
-                    GameObject obj = new GameObject(typeof(T).Name);
-                    _instance = obj.AddComponent<T>();
-                }
-            }
-            return _instance;
-        }
-    }
-
-    protected virtual void Awake()
+    protected override void Awake()
     {
         if (_instance != null && _instance != this)
         {
