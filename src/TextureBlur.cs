@@ -112,7 +112,7 @@ public class TextureBlur : MonoBehaviour
                 sumB = sumG = sumR = sumA = 0;
                 yp = -radius * wm;
                 for (i = -radius; i <= radius; i++) {
-                        yi = Mathf.Max (0, yp) + x;
+                        yi = Mathf.Min (hm1 * wm, Mathf.Max (0, yp)) + x;
                         sumR += reds [yi];
                         sumG += greens [yi];
                         sumB += blues [yi];
