@@ -283,12 +283,17 @@ public class CorgiController : MonoBehaviour
         {
             return false;
         }
+        return HeightAt(SlidePoints(edge), x, out height);
+    }
+
+    static List<Vector2> SlidePoints(EdgeCollider2D edge)
+    {
         List<Vector2> points = new List<Vector2>();
         foreach (Vector2 point in edge.points)
         {
-            points.Add((Vector2)((Vector3)point + slide.transform.position));
+            points.Add((Vector2)((Vector3)point + edge.transform.position));
         }
-        return HeightAt(points, x, out height);
+        return points;
     }
 
     /// <summary>
@@ -306,11 +311,7 @@ public class CorgiController : MonoBehaviour
         {
             return false;
         }
-        List<Vector2> points = new List<Vector2>();
-        foreach (Vector2 point in edge.points)
-        {
-            points.Add((Vector2)((Vector3)point + slide.transform.position));
-        }
+        List<Vector2> points = SlidePoints(edge);
         float lowest = float.PositiveInfinity, highest = float.NegativeInfinity;
         for (int i = 0; i + 1 < points.Count; i++)
         {
