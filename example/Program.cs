@@ -150,13 +150,13 @@ public static class Scenes
         return c;
     }
 
-    /// <summary>The platformer's player, tagged Player: controller, behaviour, vehicle use, a 1 x 2 box and an animator.</summary>
+    /// <summary>The platformer's player, tagged Player: controller, behaviour, vehicle use, a 1 x 2 box above its pivot (its feet, as the game's characters have it) and an animator.</summary>
     public static GameObject Player(Vector3 position)
     {
         var player = Make("Player", null, position);
         player.tag = "Player";
         player.AddComponent<SpriteRenderer>().sprite = Blank;
-        Collider<BoxCollider2D>(player, false, new Vector2(1, 2));
+        Collider<BoxCollider2D>(player, false, new Vector2(1, 2)).offset = Vector2.up;
         player.AddComponent<CorgiController>();
         player.AddComponent<CharacterBehavior>();
         player.AddComponent<CharacterUseVehicle>();
@@ -183,14 +183,14 @@ public static class Scenes
         Add<LevelManager>("LevelManager");
         MainCamera(new Vector3(0, 2, -10)).gameObject.AddComponent<CameraController>();
 
-        Player(new Vector3(0, 1, 0));
+        Player(Vector3.zero);
 
-        var start = Add<TeleporterIn>("TeleporterIn", null, new Vector3(0, 1, 0));
+        var start = Add<TeleporterIn>("TeleporterIn", null, Vector3.zero);
         start.Starter = true;
         start.LevelID = 1;
         start.Music = Clip("Level1Music");
         start.SubtitleText = "Find the shell and the feather";
-        var next = Add<TeleporterIn>("TeleporterIn2", null, new Vector3(40, 1, 0));
+        var next = Add<TeleporterIn>("TeleporterIn2", null, new Vector3(40, 0, 0));
         next.LevelID = 2;
         next.SubtitleText = "Level 2";
 

@@ -60,7 +60,7 @@ public class PlatformTests : GameTest
         plane.AddComponent<DialogueZone>();
         plane.AddComponent<DialogueZoneManager>();
         var script = plane.AddComponent<CatalinaPlatformGameScript>();
-        var player = Scenes.Player(new Vector3(0, 1, 0));
+        var player = Scenes.Player(Vector3.zero);
         Host.Release();
         var state = player.GetComponent<CharacterBehavior>().BehaviorState;
 
@@ -85,34 +85,35 @@ public class PlatformTests : GameTest
         Host.Hold();
         Ground();
         Zone<Jumper>("Jumper", new Vector3(0, 0.25f, 0), new Vector2(1, 0.5f)).JumpPlatformBoost = 5;
-        var controller = Scenes.Player(new Vector3(0, 1, 0)).GetComponent<CorgiController>();
+        var controller = Scenes.Player(Vector3.zero).GetComponent<CorgiController>();
         Host.Release();
         Run(1);
         Assert.Equal(Mathf.Sqrt(2 * 5 * 30f) - 30 / 60f, controller.Speed.y, 3);
     }
 
     [Fact]
-    public void LadderIsClimbedAtItsXUpToItsPlatformAndItsTopIsFlagged()
+    public void LadderIsClimbedAtItsXOntoItsPlatformAndItsTopIsFlagged()
     {
         Host.Hold();
         Ground();
         var ladder = Zone<Ladder>("Ladder", new Vector3(2, 2.5f, 0), new Vector2(1, 5));
         ladder.ladderPlatform = Box("Platform", new Vector3(2, 3.9f, 0), new Vector2(3, 0.2f), false);
         Zone<LadderTop>("LadderTop", new Vector3(2, 4.5f, 0), Vector2.one);
-        var player = Scenes.Player(new Vector3(1.6f, 1, 0));
+        var player = Scenes.Player(new Vector3(1.6f, 0, 0));
+        var controller = player.GetComponent<CorgiController>();
         Host.Release();
         var state = player.GetComponent<CharacterBehavior>().BehaviorState;
 
         Run(1);
         Assert.True(state.LadderColliding);
         Assert.False(state.LadderTopColliding);
-        Run(130, KeyCode.UpArrow);
+        Run(60, KeyCode.UpArrow);
         Assert.True(state.LadderClimbing);
         Assert.Equal(2, player.transform.position.x);
-        Run(1);
+        Run(140, KeyCode.UpArrow);
         Assert.False(state.LadderClimbing);
-        Run(40);
-        Assert.Equal(5, player.transform.position.y, 3);
+        Assert.True(controller.State.IsCollidingBelow);
+        Assert.Equal(4, player.transform.position.y, 3);
         Assert.True(state.LadderTopColliding);
         Run(12, KeyCode.RightArrow);
         Assert.False(state.LadderTopColliding);
@@ -128,7 +129,7 @@ public class PlatformTests : GameTest
         block.SpawnedObject = Host.Prefab(Scenes.Make("Coin"));
         block.NumberOfAllowedHits = 2;
         var animator = block.gameObject.AddComponent<Animator>();
-        Scenes.Player(new Vector3(0, 1, 0));
+        Scenes.Player(Vector3.zero);
         Host.Release();
 
         Run(1);
@@ -160,8 +161,8 @@ public class PlatformTests : GameTest
         empty.SpawnedObject = coin;
         empty.NumberOfAllowedHits = 0;
         var animator = empty.gameObject.AddComponent<Animator>();
-        Scenes.Player(new Vector3(0, 3, 0));
-        Scenes.Player(new Vector3(4, 1, 0));
+        Scenes.Player(new Vector3(0, 2, 0));
+        Scenes.Player(new Vector3(4, 0, 0));
         Host.Release();
 
         Run(30);
@@ -177,7 +178,7 @@ public class PlatformTests : GameTest
         Scenes.Make("LevelManager").AddComponent<LevelManager>();
         Zone<FinishLevel>("Exit", new Vector3(3, 1, 0), new Vector2(1, 2)).LevelName = "Level2";
         Box("Crate", new Vector3(3, 1, 0), Vector2.one, true);
-        Scenes.Player(new Vector3(0, 1, 0));
+        Scenes.Player(Vector3.zero);
         Host.Release();
         Run(15, KeyCode.RightArrow);
         Assert.False(Host.LevelRequested);
@@ -193,7 +194,7 @@ public class PlatformTests : GameTest
         var zone = Zone<CorgiControllerPhysicsVolume2D>("LowGravity", new Vector3(0, 5, 0), new Vector2(4, 10));
         zone.ControllerParameters.Gravity = -10;
         Zone<Jumper>("Jumper", new Vector3(0, 0.25f, 0), new Vector2(1, 0.5f));
-        var player = Scenes.Player(new Vector3(0, 1, 0));
+        var player = Scenes.Player(Vector3.zero);
         var controller = player.GetComponent<CorgiController>();
         var character = player.GetComponent<CharacterBehavior>();
         Host.Release();
@@ -215,7 +216,7 @@ public class PlatformTests : GameTest
         var car = Zone<Vehicle>("Car", new Vector3(3, 1, 0), new Vector2(2, 2));
         car.VehicleSpeed = 2;
         car.SittingPosition = Scenes.Make("Seat", car.transform, new Vector3(0, 0.5f, 0)).transform;
-        var player = Scenes.Player(new Vector3(0, 1, 0));
+        var player = Scenes.Player(Vector3.zero);
         var use = player.GetComponent<CharacterUseVehicle>();
         var controller = player.GetComponent<CorgiController>();
         Host.Release();
@@ -237,11 +238,12 @@ public class PlatformTests : GameTest
     }
 
     [Fact]
-    public void SlideCarriesTheCharacterDownAndHandsOverItsSpeedAtTheEnd()
+    public void SlideCarriesTheCharacterDownAndHandsOverItsSpeedOnTheFloorAtItsEnd()
     {
         Host.Hold();
         var slide = MakeSlide(new Vector2(-5, 5), new Vector2(5, 0));
-        var player = Scenes.Player(new Vector3(-3, 6, 0));
+        Box("Floor", new Vector3(15, -0.5f, 0), new Vector2(20, 1), false);
+        var player = Scenes.Player(new Vector3(-3, 5, 0));
         var character = player.GetComponent<CharacterBehavior>();
         Host.Release();
 
@@ -255,6 +257,11 @@ public class PlatformTests : GameTest
         Assert.Null(character.Slide);
         Assert.True(character._controller.enabled);
         Assert.InRange(character._controller.SlideForce.x, 3.5f, 4.5f);
+        float released = player.transform.position.x;
+        Run(30);
+        Assert.True(character._controller.State.IsCollidingBelow);
+        Assert.Equal(0, player.transform.position.y, 3);
+        Assert.True(player.transform.position.x > released + 0.5f);
     }
 
     [Fact]
@@ -263,7 +270,7 @@ public class PlatformTests : GameTest
         Host.Hold();
         var slide = MakeSlide(new Vector2(-5, 5), Vector2.zero, new Vector2(5, 5));
         slide.Friction = 0.1f;
-        var character = Scenes.Player(new Vector3(-3, 4, 0)).GetComponent<CharacterBehavior>();
+        var character = Scenes.Player(new Vector3(-3, 3, 0)).GetComponent<CharacterBehavior>();
         Host.Release();
 
         Run(60);
@@ -274,6 +281,9 @@ public class PlatformTests : GameTest
         Assert.True(character._controller.enabled);
         Assert.Equal(0, character._controller.SlideForce.x);
         Assert.InRange(character.transform.position.x, -0.1f, 0.1f);
+        Run(30);
+        Assert.Same(slide.gameObject, character._controller.StandingOn);
+        Assert.InRange(character.transform.position.y, 0, 0.1f);
     }
 
     [Fact]
@@ -283,7 +293,7 @@ public class PlatformTests : GameTest
         Central();
         var tween = Tilter(Vector3.zero, ObjectTween.ObjectTweenModes.TweenOnStand);
         tween.TweeningDurationForward = 2;
-        var character = Scenes.Player(new Vector3(1.5f, 4, 0)).GetComponent<CharacterBehavior>();
+        var character = Scenes.Player(new Vector3(1.5f, 3, 0)).GetComponent<CharacterBehavior>();
         Host.Release();
 
         Run(27);
@@ -310,7 +320,7 @@ public class PlatformTests : GameTest
         var soft = Tilter(Vector3.zero, ObjectTween.ObjectTweenModes.TweenOnStand);
         soft.TweeningDurationForward = 10;
         var always = Tilter(new Vector3(10, 0, 0), ObjectTween.ObjectTweenModes.AlwaysTweening);
-        var character = Scenes.Player(new Vector3(0, 1.1f, 0)).GetComponent<CharacterBehavior>();
+        var character = Scenes.Player(new Vector3(0, 0.1f, 0)).GetComponent<CharacterBehavior>();
         Host.Release();
 
         Run(5);
@@ -334,7 +344,7 @@ public class PlatformTests : GameTest
         var bridge = Scenes.Make("Bridge").AddComponent<PhysicsSpring>();
         var under = Box("Plank1", new Vector3(0, -0.5f, 0), new Vector2(2, 1), false, bridge.transform).AddComponent<Rigidbody2D>();
         var other = Box("Plank2", new Vector3(2, -0.5f, 0), new Vector2(2, 1), false, bridge.transform).AddComponent<Rigidbody2D>();
-        Scenes.Player(new Vector3(0, 1, 0));
+        Scenes.Player(Vector3.zero);
         Host.Release();
 
         Run(10);

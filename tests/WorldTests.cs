@@ -150,7 +150,7 @@ public class WorldTests : GameTest
             Run(1);
             top = Mathf.Max(top, player.transform.position.y);
         }
-        Assert.InRange(top - 1, 2.8f, 3.2f);
+        Assert.InRange(top, 2.8f, 3.2f);
         Assert.False(cam.OverrideCamera);
         Assert.Equal(Vector3.one, tp.transform.localScale);
         Run(75);

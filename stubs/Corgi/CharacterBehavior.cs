@@ -97,7 +97,8 @@ public class CharacterBehavior : MonoBehaviour
             return;
         }
 
-        if (!BehaviorState.LadderClimbing && BehaviorState.LadderColliding && _verticalMove > 0f)
+        // At a ladder's top no climb up starts: the character stays on the ladder's platform.
+        if (!BehaviorState.LadderClimbing && BehaviorState.LadderColliding && !BehaviorState.LadderTopColliding && _verticalMove > 0f)
         {
             BehaviorState.LadderClimbing = true;
             BehaviorState.CanMoveFreely = false;

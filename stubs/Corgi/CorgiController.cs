@@ -1,8 +1,8 @@
 // Stands in for the Corgi Engine (which is not rebuilt here): the character controller. Its physics
 // is not rebuilt; it moves its object by its speed with gravity each frame, rests on the top of any
-// solid (non-trigger) collider it falls onto, and makes the joins the game's platforms rely on:
-// Slide (captive on landing), ObjectTween (landing and standing), PhysicsSpring (standing) and
-// CorgiControllerPhysicsVolume2D (its parameters while inside).
+// solid (non-trigger) collider it falls onto (or of a slide it was left standing on), and makes the
+// joins the game's platforms rely on: Slide (captive on landing), ObjectTween (landing and standing),
+// PhysicsSpring (standing) and CorgiControllerPhysicsVolume2D (its parameters while inside).
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -150,9 +150,17 @@ public class CorgiController : MonoBehaviour
             return;
         }
 
-        // The highest solid top that the bottom reaches in this move.
+        // The highest solid top that the bottom reaches in this move. A slide the character was left
+        // standing on (its trigger) holds it on its line, from above, until it walks past an end.
         Collider2D ground = null;
         float groundTop = float.NegativeInfinity;
+        Slide standingSlide = wasStandingOn != null ? wasStandingOn.GetComponent<Slide>() : null;
+        float line;
+        if (standingSlide != null && SlideHeightAt(standingSlide, x, out line) && bottom.y >= line - GroundTolerance)
+        {
+            ground = standingSlide.GetComponent<EdgeCollider2D>();
+            groundTop = line;
+        }
         foreach (Collider2D collider in FindObjectsOfType<Collider2D>())
         {
             if (!collider.enabled || collider.isTrigger || collider.transform.IsChildOf(transform))
