@@ -58,7 +58,7 @@ public class CharacterUseVehicle : MonoBehaviour
 		var yrot = Vehicle.transform.eulerAngles.y;
 		// Turns the vehicle 180 degrees per second toward facing right (0) or left (180), clamped
 		// so it never overshoots.
-		yrot += Mathf.Sign (targetAngle - yrot) * Time.deltaTime * 180;
+		yrot = Mathf.MoveTowards (yrot, targetAngle, Time.deltaTime * 180);
 		yrot = Mathf.Clamp (yrot, 0, 180);
 
 		Vehicle.transform.eulerAngles = new Vector3 (

@@ -19,7 +19,7 @@ public class DefaultSelection : MonoBehaviour
             return;
         }
 
-        if (!noKeysDown && Input.anyKeyDown)
+        if (!noKeysDown && Input.anyKey)
         {
             return;
         }

@@ -35,7 +35,7 @@ public class FlightGameDialoguePopUp : MonoBehaviour
 
     void Triggered()
     {
-        if (hasBeenTriggered)
+        if (hasBeenTriggered || hasBeenClosed)
         {
             return;
         }

@@ -37,6 +37,11 @@ public class GlobalFogRadius : MonoBehaviour
         GlobalFog = GameObject.FindObjectOfType<GlobalFog>();
     }
 
+    void OnDestroy()
+    {
+        _radii.Remove(this);
+    }
+
 	void Update ()
     {
         // Every instance clears the flag in Update so that exactly one LateUpdate per frame does
@@ -56,8 +61,8 @@ public class GlobalFogRadius : MonoBehaviour
 
         foreach (GlobalFogRadius radius in _radii)
         {
-            // Destroyed instances stay in the static list and compare equal to null, so they are
-            // skipped rather than removed.
+            // Destroyed instances leave the static list in OnDestroy; one that compares equal to
+            // null is skipped.
             if (radius == null)
                 continue;
 

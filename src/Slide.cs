@@ -37,9 +37,9 @@ public class Slide : MonoBehaviour
             value._controller.enabled = false;
             value._controller.State.IsCollidingBelow = false;
             value._controller.State.RemainingGraceFallDistance = 0;
+            slideSpeed = value._controller.Speed.x;
             value._controller.Speed = Vector2.down;
             value._animator.CrossFade("fall", 0f);
-            slideSpeed = value._controller.Speed.x;
             value.Slide = this;
         }
         else if (_captiveCharacter)

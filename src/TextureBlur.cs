@@ -155,8 +155,8 @@ public class TextureBlur : MonoBehaviour
         {
             Texture2D blurTexture = BlurTexture(spriteRenderer.sprite.texture, iterations, radius);
             // Sprite.Create takes the pivot as a fraction, so the pixel pivot is divided by the
-            // texture size.
-            Vector2 pivot = new Vector2(spriteRenderer.sprite.pivot.x / spriteRenderer.sprite.texture.width, spriteRenderer.sprite.pivot.y / spriteRenderer.sprite.texture.height);
+            // sprite's rect size.
+            Vector2 pivot = new Vector2(spriteRenderer.sprite.pivot.x / spriteRenderer.sprite.rect.width, spriteRenderer.sprite.pivot.y / spriteRenderer.sprite.rect.height);
             Sprite newSprite = Sprite.Create(blurTexture, spriteRenderer.sprite.rect, pivot, spriteRenderer.sprite.pixelsPerUnit);
             spriteRenderer.sprite = newSprite;
         }

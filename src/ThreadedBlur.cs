@@ -114,7 +114,7 @@ public class ThreadedBlur : ThreadedJob
         
         if (_spriteRenderer != null && _spriteRenderer.sprite != null)
         {
-            Vector2 pivot = new Vector2(_spriteRenderer.sprite.pivot.x / _spriteRenderer.sprite.texture.width, _spriteRenderer.sprite.pivot.y / _spriteRenderer.sprite.texture.height);
+            Vector2 pivot = new Vector2(_spriteRenderer.sprite.pivot.x / _spriteRenderer.sprite.rect.width, _spriteRenderer.sprite.pivot.y / _spriteRenderer.sprite.rect.height);
             Sprite newSprite = Sprite.Create(_outTexture, _spriteRenderer.sprite.rect, pivot, _spriteRenderer.sprite.pixelsPerUnit);
             _spriteRenderer.sprite = newSprite;
         }

@@ -8,12 +8,13 @@ using Xunit;
 
 public class EffectsTests : GameTest
 {
+    /// <summary>The left half of a 16 x 8 sheet.</summary>
     static Sprite HalfWhite(string name)
     {
-        var texture = new Texture2D(8, 8) { name = name };
-        var pixels = new Color32[64];
-        for (int i = 0; i < 64; i++)
-            pixels[i] = i % 8 < 4 ? new Color32(255, 255, 255, 255) : new Color32(0, 0, 0, 255);
+        var texture = new Texture2D(16, 8) { name = name };
+        var pixels = new Color32[128];
+        for (int i = 0; i < 128; i++)
+            pixels[i] = i % 16 < 4 ? new Color32(255, 255, 255, 255) : new Color32(0, 0, 0, 255);
         texture.SetPixels32(pixels);
         return Sprite.Create(texture, new Rect(0, 0, 8, 8), new Vector2(0.5f, 0.5f));
     }

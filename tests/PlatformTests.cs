@@ -265,6 +265,23 @@ public class PlatformTests : GameTest
     }
 
     [Fact]
+    public void SlideKeepsTheSpeedTheCharacterLandsWith()
+    {
+        Host.Hold();
+        var slide = MakeSlide(new Vector2(-5, 5), new Vector2(5, 0));
+        var player = Scenes.Player(new Vector3(-4, 5.5f, 0));
+        var character = player.GetComponent<CharacterBehavior>();
+        Host.Release();
+
+        for (int i = 0; i < 60 && character.Slide == null; i++)
+            Run(1, KeyCode.RightArrow);
+        Assert.Same(slide, character.Slide);
+        float landed = player.transform.position.x;
+        Run(10);
+        Assert.True(player.transform.position.x - landed > 6 * 10 / 60f);
+    }
+
+    [Fact]
     public void SlideValleyTurnsTheCharacterAndFrictionStopsIt()
     {
         Host.Hold();
