@@ -278,7 +278,7 @@ public class PlatformTests : GameTest
         Assert.Same(slide, character.Slide);
         float landed = player.transform.position.x;
         Run(10);
-        Assert.True(player.transform.position.x - landed > 6 * 10 / 60f);
+        Assert.True(player.transform.position.x - landed > character.BehaviorParameters.WalkSpeed * 10 / 60f);
     }
 
     [Fact]
