@@ -33,7 +33,7 @@ public class CatalinaPlatformGameScript : DialogueZoneUsable
 		// 1 loads.
 		col.a += Time.deltaTime * .15f;
 		if (col.a >= 1) {
-			Application.LoadLevel (1);
+			Application.LoadLevel ((int)GameLevels.Level1);
 
 		} else
 			screenFader.color = col;

@@ -96,7 +96,7 @@ public class CentralGameManager : PersistentSingleton<CentralGameManager>
 				// Keyboard Y and the QuitToMenu button both report the level as finished before
 				// returning to scene 0.
 				AnalyticsManager.FinishLevel (true);
-				Application.LoadLevel (0);
+				Application.LoadLevel ((int)GameLevels.Title);
 			}
 		}
 	}
@@ -114,7 +114,7 @@ public class CentralGameManager : PersistentSingleton<CentralGameManager>
 	public void QuitToMenu ()
 	{
 		AnalyticsManager.FinishLevel (true);
-		Application.LoadLevel (0);
+		Application.LoadLevel ((int)GameLevels.Title);
 	}
 
 	public void PlayCollect ()

@@ -107,7 +107,7 @@ public class FlightGameManager : MonoBehaviour
         if (!IsCatalinaGame)
         {
             Menu.SelectedLevel = 5;
-            Application.LoadLevel(1);
+            Application.LoadLevel((int)GameLevels.Level1);
             return;
         }
 
