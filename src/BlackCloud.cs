@@ -5,14 +5,14 @@ public class BlackCloud : MonoBehaviour
 	public float TimerOffset;
 	public int MovingDir;
 
-	SpriteRenderer LighteningSprite;
-	BoxCollider2D LighteningCollider;
+	SpriteRenderer LightningSprite;
+	BoxCollider2D LightningCollider;
 	Collider2D ThisCollider;
 
 	void Awake ()
 	{
-		LighteningSprite = transform.GetChild (0).GetComponent<SpriteRenderer> ();
-		LighteningCollider = transform.GetChild (0).GetComponent<BoxCollider2D> ();
+		LightningSprite = transform.GetChild (0).GetComponent<SpriteRenderer> ();
+		LightningCollider = transform.GetChild (0).GetComponent<BoxCollider2D> ();
 		ThisCollider = GetComponent<Collider2D> ();
 	}
 
@@ -22,11 +22,11 @@ public class BlackCloud : MonoBehaviour
 		// Colliders are active only between the aircraft's rear and forward bounds.
 		if (transform.position.x > FlightAircraft.Instance.ForwardPosition
 		    || transform.position.x < FlightAircraft.Instance.RearPosition) {
-			this.LighteningCollider.enabled = false;
+			this.LightningCollider.enabled = false;
 			this.ThisCollider.enabled = false;
 			return;
 		} else {
-			LighteningCollider.enabled = true;
+			LightningCollider.enabled = true;
 			ThisCollider.enabled = true;
 		}
 
@@ -54,13 +54,13 @@ public class BlackCloud : MonoBehaviour
 			alpha = (TimerOffset - 2.5f) * 2;
 
 		// Lightning only strikes from stationary clouds, and only during the fully visible second.
-		LighteningCollider.enabled = MovingDir == 0 && TimerOffset < 1;
+		LightningCollider.enabled = MovingDir == 0 && TimerOffset < 1;
 
 		// Thunder plays once per cycle, on the frame the timer crosses below 1.
 		if (MovingDir == 0 && this.TimerOffset < 1f && (this.TimerOffset + Time.deltaTime >= 1)) {
 			CentralGameManager.Instance.PlayThunder ();
 		}
 
-		LighteningSprite.color = new Color (1, 1, 1, MovingDir == 0 ? alpha : 0);
+		LightningSprite.color = new Color (1, 1, 1, MovingDir == 0 ? alpha : 0);
 	}
 }

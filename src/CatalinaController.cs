@@ -47,9 +47,9 @@ public class CatalinaController : CatalinaAircraft {
         if (IsLanded && Guys > 0 && IsAtBase)
         { 
             float? closestToMeX = null;
-            foreach (GameObject boat in CatalinaGameManager.Instance.GuyManager.ActiveObjects)
+            foreach (GameObject guy in CatalinaGameManager.Instance.GuyManager.ActiveObjects)
             {
-                float distance = Mathf.Abs(boat.transform.position.x - transform.position.x);
+                float distance = Mathf.Abs(guy.transform.position.x - transform.position.x);
                 if (closestToMeX == null || distance < closestToMeX)
                     closestToMeX = distance;
             }

@@ -248,8 +248,8 @@ public class DialogueZoneManager : DialogueZoneUsable
 
 	static void SetUsable (Collider2D collider, DialogueZoneUsable usable)
 	{
-		var characBehaviour = collider.GetComponent<CharacterBehavior> ();
-		if (characBehaviour == null)
+		var characterBehavior = collider.GetComponent<CharacterBehavior> ();
+		if (characterBehavior == null)
 			return;
 
 		var corgiController = collider.GetComponent<CorgiController> ();
@@ -257,9 +257,9 @@ public class DialogueZoneManager : DialogueZoneUsable
 			return;
 
 		// Only the object tagged Player gets a usable set.
-		if (characBehaviour.tag != "Player")
+		if (characterBehavior.tag != "Player")
 			return;
 
-		characBehaviour.BehaviorState.CurrentDialogueUsable = usable;
+		characterBehavior.BehaviorState.CurrentDialogueUsable = usable;
 	}
 }

@@ -36,18 +36,18 @@ public class EnemyFire : MonoBehaviour
     {
         if (isAlliedFire == true)
         {
-            var catalinaAircraft = collider.GetComponent<ZeroController>();
+            var zero = collider.GetComponent<ZeroController>();
 
-            if (catalinaAircraft == null)
+            if (zero == null)
                 return;
 
-            float oldHealth = catalinaAircraft.Health;
+            float oldHealth = zero.Health;
 
-            catalinaAircraft.Health--;
+            zero.Health--;
 
             // A kill counts once, only on the hit that takes health from above zero to exactly
             // zero.
-            if (oldHealth > 0.0f && catalinaAircraft.Health == 0.0f)
+            if (oldHealth > 0.0f && zero.Health == 0.0f)
                 ++CatalinaController.Instance.ZeroKills;
 
             CatalinaController.Instance.Score += 10;

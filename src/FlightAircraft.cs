@@ -24,7 +24,7 @@ public class FlightAircraft : MonoBehaviour
 	public float MaxEmissionRate;
     public float Fuel;
     public float TurnDir = 1.0f;
-    float delta = 0f;
+    float tilt = 0f;
     public float CurrentTurnDir = 1.0f;
     public float _cameraPan;
     public int Guys;
@@ -209,21 +209,21 @@ public class FlightAircraft : MonoBehaviour
         Joystick.x = CrossPlatformInputManager.GetAxis("Horizontal");
 		Joystick.y =  CrossPlatformInputManager.GetAxis("Vertical");
 
-        float forwardLoggerPitch = 1.0f;
+        float targetPitch = 1.0f;
 
         if (Joystick.x > 0)
         {
-            forwardLoggerPitch = 1.5f;
+            targetPitch = 1.5f;
 
         }
         else if (Joystick.x < 0)
         {
-            forwardLoggerPitch = 0.75f;
+            targetPitch = 0.75f;
         }
         // Engine pitch moves toward its target by at most one unit per second, so it glides rather
         // than jumps.
-        float target = Mathf.Clamp(forwardLoggerPitch - audioSource.pitch, -Time.deltaTime, Time.deltaTime);
-        audioSource.pitch = audioSource.pitch + target;
+        float pitchStep = Mathf.Clamp(targetPitch - audioSource.pitch, -Time.deltaTime, Time.deltaTime);
+        audioSource.pitch = audioSource.pitch + pitchStep;
         AircraftUpdate();
 	}
 
@@ -290,25 +290,25 @@ public class FlightAircraft : MonoBehaviour
 
 
         // The visual tilt follows stick Y at 5 units per second, without overshooting.
-        if (Joystick.y > delta)
+        if (Joystick.y > tilt)
         {
-            delta += Time.deltaTime * 5;
-            if (Joystick.y < delta)
+            tilt += Time.deltaTime * 5;
+            if (Joystick.y < tilt)
             {
-                delta = Joystick.y;
+                tilt = Joystick.y;
             }
         }
         else
         {
-            delta -= Time.deltaTime * 5;
-            if (Joystick.y > delta)
+            tilt -= Time.deltaTime * 5;
+            if (Joystick.y > tilt)
             {
-                delta = Joystick.y;
+                tilt = Joystick.y;
             }
         }
 
         transform.position = new Vector3(newX, newY, 0);
-        transform.eulerAngles = new Vector3(0, 0, delta * 10);
+        transform.eulerAngles = new Vector3(0, 0, tilt * 10);
         // World X at which the level is won, which is shorter in the Catalina level.
         int radome = 3450;
 
@@ -387,9 +387,9 @@ public class FlightAircraft : MonoBehaviour
     public void LateUpdate()
     {
         Vector3 position = Mirror.transform.localPosition;
-        float delta = transform.position.y;
+        float altitude = transform.position.y;
         // The reflection is moved down by twice the altitude, so it stays mirrored about the sea.
-        position.y = -1 - delta * 2.0f;
+        position.y = -1 - altitude * 2.0f;
         Mirror.transform.localPosition = position;
         FlightGameManager.Instance.UpdateCamera();
     }

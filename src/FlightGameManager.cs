@@ -136,22 +136,22 @@ public class FlightGameManager : MonoBehaviour
             LoseText.text = "Oh no, you've ran out of fuel!" + System.Environment.NewLine + System.Environment.NewLine;
         }
 
-        float xv =  FlightAircraft.Instance.transform.position.x;
+        float x = FlightAircraft.Instance.transform.position.x;
 
         string where = "Auckland";
         // These checkpoint thresholds must match those in PlayAgain so the message names the place
         // the plane is sent back to.
         if (!IsCatalinaGame)
         {
-            if (xv > 500)
+            if (x > 500)
             {
                 where = "Parengarenga Harbour";
             }
-            if (xv > 1500)
+            if (x > 1500)
             {
                 where = "Norfolk Island";
             }
-            if (xv > 2500)
+            if (x > 2500)
             {
                 where = "Lord Howe Island";
             }
@@ -162,7 +162,7 @@ public class FlightGameManager : MonoBehaviour
         {
             where = "Home Base";
 
-            if (xv > 1000)
+            if (x > 1000)
             {
                 where = "halfway point";
             }
@@ -206,23 +206,23 @@ public class FlightGameManager : MonoBehaviour
 
     public void UpdateCamera()
     {
-        float delta = 1;
+        float progress = 1;
         float xLoc = FlightAircraft.Instance.transform.localPosition.x;
         
         // The progress marker moves in three equal thirds, for example x = 2000 gives 1/3 + 0.5 ×
         // 1/3 = 0.5.
         if (xLoc < 1500)
         {
-            delta = Mathf.InverseLerp(0, 1500, xLoc) * 1 / 3.0f;
+            progress = Mathf.InverseLerp(0, 1500, xLoc) * 1 / 3.0f;
 
         }
         else if (xLoc < 2500)
         {
-            delta = (1 / 3.0f) + (Mathf.InverseLerp(1500, 2500, xLoc) * 1 / 3.0f);
+            progress = (1 / 3.0f) + (Mathf.InverseLerp(1500, 2500, xLoc) * 1 / 3.0f);
         }
         else if (xLoc < 3450)
         {
-            delta = (2 / 3.0f) + (Mathf.InverseLerp(2500, 3450, xLoc) * 1 / 3.0f);
+            progress = (2 / 3.0f) + (Mathf.InverseLerp(2500, 3450, xLoc) * 1 / 3.0f);
         }
 
         if (Brass)
@@ -233,7 +233,7 @@ public class FlightGameManager : MonoBehaviour
             // stretched UI.
             left *= Screen.width / (float) Screen.height;
             right *= Screen.width / (float)Screen.height;
-            Brass.anchoredPosition = new Vector2(Mathf.Lerp(left, right, delta), Brass.anchoredPosition.y);
+            Brass.anchoredPosition = new Vector2(Mathf.Lerp(left, right, progress), Brass.anchoredPosition.y);
         }
 
         if (FuelBar)
@@ -248,18 +248,18 @@ public class FlightGameManager : MonoBehaviour
        
         RepairBar.rectTransform.sizeDelta = new Vector2((FlightAircraft.Instance.Health / 100.0f) * 200, RepairBar.rectTransform.sizeDelta.y);
 
-        int val = 3400;
+        int maxCameraX = 3400;
 
         if (IsCatalinaGame)
         {
 
-			val = 2000;
+			maxCameraX = 2000;
         }
 		// The camera follows the plane without the XOffset lead, so pushing forward moves the
-		// plane ahead on screen. The camera is kept within -X to val.
-		float clampedXp =  Mathf.Clamp(FlightAircraft.Instance.transform.position.x - X - FlightAircraft.Instance.XOffset, -X, val);
+		// plane ahead on screen. The camera is kept within -X to maxCameraX.
+		float cameraX =  Mathf.Clamp(FlightAircraft.Instance.transform.position.x - X - FlightAircraft.Instance.XOffset, -X, maxCameraX);
 
-		Camera.main.transform.position = new Vector3(clampedXp, Y, -CameraDistance);
+		Camera.main.transform.position = new Vector3(cameraX, Y, -CameraDistance);
     }
 
    

@@ -23,13 +23,13 @@ public class PoolManager
         activated = true;
         for (int i = 0; i < poolSize; i++)
         {
-            GameObject sk = UnityEngine.Object.Instantiate(Prefab) as GameObject;
-            PoolableAgent pa = sk.AddComponent<PoolableAgent>();
-            pa.PoolManager = this;
+            GameObject instance = UnityEngine.Object.Instantiate(Prefab) as GameObject;
+            PoolableAgent agent = instance.AddComponent<PoolableAgent>();
+            agent.PoolManager = this;
 
             // Deactivating calls PoolableAgent.OnDisable, which adds the instance to
             // InactiveObjects.
-            pa.gameObject.SetActive(false);
+            agent.gameObject.SetActive(false);
         }
     }
 
@@ -47,9 +47,9 @@ public class PoolManager
             return poolable;
         }
 
-        GameObject poolable1 = ActiveObjects[0];
-        Awaken(poolable1, position, rotation);
-        return poolable1;
+        GameObject oldest = ActiveObjects[0];
+        Awaken(oldest, position, rotation);
+        return oldest;
     }
 
     void Awaken(GameObject poolable, Vector3 position, Quaternion rotation)
