@@ -20,8 +20,6 @@ public class CatalinaGun : MonoBehaviour {
         reloadTimer = 0;
         if (isAlliedGun)
         {
-            Vector3 velocity = Vector3.zero;
-            
             foreach (GameObject plane in CatalinaGameManager.Instance.ZeroManager.ActiveObjects)
             {
                 ZeroController zero = plane.GetComponent<ZeroController>();
@@ -31,7 +29,7 @@ public class CatalinaGun : MonoBehaviour {
                     continue;
 
                 // Found (shoot)
-                FireAtTarget(zero.transform, velocity);
+                FireAtTarget(zero.transform, Vector3.zero);
                 break;
             }
         }

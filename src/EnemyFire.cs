@@ -69,7 +69,7 @@ public class EnemyFire : MonoBehaviour
     public void Target(Transform target)
     {
         // Determine which direction to rotate towards  
-        float angle = Mathf.Atan2(target.position.y - transform.position.y, target.position.x - transform.position.x) * (180.0f / (float)System.Math.PI) - 90.0f;
+        float angle = Mathf.Atan2(target.position.y - transform.position.y, target.position.x - transform.position.x) * Mathf.Rad2Deg - 90.0f;
 
         transform.eulerAngles = new Vector3(0, 0, angle);
     }

@@ -112,7 +112,7 @@ public class FlightAircraft : MonoBehaviour
                 if (_health > 0 && Chute)
                 {
                     Chute.Clear();
-                    Chute.gameObject.SetActive(true); ;
+                    Chute.gameObject.SetActive(true);
                     Chute.Play();
                 }
             }

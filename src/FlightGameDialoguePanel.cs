@@ -95,7 +95,7 @@ public class FlightGameDialoguePanel : MonoBehaviour
 
     IEnumerator CloseAfterTime(float time)
     {
-        yield return new WaitForSeconds(time); ;
+        yield return new WaitForSeconds(time);
         gameObject.SetActive(false);
     }
 }

@@ -11,8 +11,8 @@ public class MultiTouchArrows : MonoBehaviour
     public RectTransform Up;
     public RectTransform Down;
 
-    UnitySampleAssets.CrossPlatformInput.CrossPlatformInputManager.VirtualAxis xaxis;
-    UnitySampleAssets.CrossPlatformInput.CrossPlatformInputManager.VirtualAxis yaxis;
+    CrossPlatformInputManager.VirtualAxis xaxis;
+    CrossPlatformInputManager.VirtualAxis yaxis;
 
     public float responseSpeed = 3.0f;
 
@@ -23,9 +23,9 @@ public class MultiTouchArrows : MonoBehaviour
         // Reuses an axis that is already registered, otherwise creates one, so this script and
         // other input share the same named axis.
         xaxis = CrossPlatformInputManager.VirtualAxisReference("Horizontal") ??
-                new UnitySampleAssets.CrossPlatformInput.CrossPlatformInputManager.VirtualAxis("Horizontal");
+                new CrossPlatformInputManager.VirtualAxis("Horizontal");
         yaxis = CrossPlatformInputManager.VirtualAxisReference("Vertical") ??
-                new UnitySampleAssets.CrossPlatformInput.CrossPlatformInputManager.VirtualAxis("Vertical");
+                new CrossPlatformInputManager.VirtualAxis("Vertical");
     }
 
     void Update()

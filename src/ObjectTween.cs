@@ -127,7 +127,7 @@ public class ObjectTween : MonoBehaviour
             Vector3 localpivot = transform.InverseTransformPoint((Vector3)_colPoint);
             Vector3 delta = transform.TransformPoint(localpivot) - transform.TransformPoint(pivotCoords);
 
-            _player.transform.position -= (Vector3)(delta);
+            _player.transform.position -= delta;
 
             Debug.DrawLine(colPoint, colPoint + Vector3.up);
             Debug.DrawLine(colPoint, colPoint - delta);

@@ -148,8 +148,6 @@ public class Slide : MonoBehaviour
         // slope.
         slideSpeed += -slope * Time.deltaTime * -captiveCharacter._controller.Parameters.Gravity;
 
-        const float turnAroundFriction = 0.1f;
-
         if (slideSpeed < 0 && captiveCharacter._isFacingRight)
         {
             captiveCharacter.Flip();

@@ -43,20 +43,18 @@ public class TextureBlur : MonoBehaviour
 	    {
 	        return;
 	    }
-	    var wm = w;
-	    var hm = h;
-	    var wh = wm * hm;
+	    var wh = w * h;
 
         var reds = new int[wh];
         var greens = new int[wh];
         var blues = new int[wh];
         var alphas = new int[wh];
 
-        var reds_shared = new int[Mathf.Max(wm, hm)];
-        var greens_shared = new int[Mathf.Max(wm, hm)];
+        var entering = new int[Mathf.Max(w, h)];
+        var leaving = new int[Mathf.Max(w, h)];
         
-        var wm1 = wm - 1;
-        var hm1 = hm - 1;
+        var wm1 = w - 1;
+        var hm1 = h - 1;
         var div = radius + radius + 1;
 
         Color32 p1, p2;
@@ -70,7 +68,7 @@ public class TextureBlur : MonoBehaviour
                 dv[i] = (byte)(i / div);
 
         yw = yi = 0;
-        for (y = 0; y < hm; y++) {
+        for (y = 0; y < h; y++) {
                 sumB = sumG = sumR = sumA = 0;
                 for (i = -radius; i <= radius; i++) {
                         p1 = pix[yi + Mathf.Min (wm1, Mathf.Max (i, 0))];
@@ -79,22 +77,22 @@ public class TextureBlur : MonoBehaviour
                         sumB += p1.b;
                         sumA += p1.a;
                 }
-                for (x = 0; x < wm; x++) {
+                for (x = 0; x < w; x++) {
                         reds[yi] = dv [sumR];
                         greens[yi] = dv [sumG];
                         blues[yi] = dv [sumB];
                         alphas[yi] = dv [sumA];
 
                         // The indices of the pixel entering and the pixel leaving the window are
-                        // the same for every row. They are filled on the first row, before line 85
-                        // reads them in the same step.
+                        // the same for every row. They are filled on the first row, just before
+                        // they are read in the same step.
                         if (y == 0) {
-                                reds_shared [x] = Mathf.Min (x + radius + 1, wm1);
-                                greens_shared [x] = Mathf.Max (x - radius, 0);
+                                entering [x] = Mathf.Min (x + radius + 1, wm1);
+                                leaving [x] = Mathf.Max (x - radius, 0);
                         }
 
-                        p1 = pix [yw + reds_shared [x]];
-                        p2 = pix [yw + greens_shared [x]];
+                        p1 = pix [yw + entering [x]];
+                        p2 = pix [yw + leaving [x]];
 
                         // Slide the window one pixel: add the entering pixel and subtract the
                         // leaving one.
@@ -104,39 +102,39 @@ public class TextureBlur : MonoBehaviour
                         sumA += p1.a - p2.a;
                         yi++;
                 }
-                yw += wm;
+                yw += w;
         }
 
         // The vertical pass reads the horizontal results, not pix.
-        for (x = 0; x < wm; x++) {
+        for (x = 0; x < w; x++) {
                 sumB = sumG = sumR = sumA = 0;
-                yp = -radius * wm;
+                yp = -radius * w;
                 for (i = -radius; i <= radius; i++) {
-                        yi = Mathf.Min (hm1 * wm, Mathf.Max (0, yp)) + x;
+                        yi = Mathf.Min (hm1 * w, Mathf.Max (0, yp)) + x;
                         sumR += reds [yi];
                         sumG += greens [yi];
                         sumB += blues [yi];
                         sumA += alphas [yi];
-                        yp += wm;
+                        yp += w;
                 }
                 yi = x;
-                for (y = 0; y < hm; y++) {
+                for (y = 0; y < h; y++) {
                         pix [yi] = new Color32 (dv [sumR], dv [sumG], dv [sumB], dv [sumA]);
                         if (x == 0) {
                                 // The same two arrays are reused for rows, stored as row offsets
-                                // (times wm). Their length of Max(wm, hm) covers both passes.
-                                reds_shared [y] = Mathf.Min (y + radius + 1, hm1) * wm;
-                                greens_shared [y] = Mathf.Max (y - radius, 0) * wm;
+                                // (times w). Their length of Max(w, h) covers both passes.
+                                entering [y] = Mathf.Min (y + radius + 1, hm1) * w;
+                                leaving [y] = Mathf.Max (y - radius, 0) * w;
                         }
 
-                        ri = x + reds_shared [y];
-                        gi = x + greens_shared [y];
+                        ri = x + entering [y];
+                        gi = x + leaving [y];
 
                         sumR += reds [ri] - reds [gi];
                         sumG += greens [ri] - greens [gi];
                         sumB += blues [ri] - blues [gi];
                         sumA += alphas [ri] - alphas [gi];
-                        yi += wm;
+                        yi += w;
                 }
         }
 	}
@@ -183,8 +181,7 @@ public class TextureBlur : MonoBehaviour
             return cachedResult;
         }
 
-        string s = string.Format("Bluring texture {0} with {1} blurs at {2} radius", sourceTexture.name, blurs, radius);
-        print(s);
+        print(string.Format("Bluring texture {0} with {1} blurs at {2} radius", sourceTexture.name, blurs, radius));
 
         Texture2D result = new Texture2D (sourceTexture.width, sourceTexture.height, TextureFormat.RGBA32, false);
         // Copying through a RenderTexture and ReadPixels gets the pixels into an RGBA32 texture

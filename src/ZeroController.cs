@@ -106,7 +106,7 @@ public class ZeroController : CatalinaAircraft
             // flying the same way, it reverses. Between 10 and 15, it keeps its course.
             if (Mathf.Abs(deltaX) > 15.0f)
             {
-                Joystick.x = (int)Mathf.Sign(CatalinaController.Instance.transform.position.x - transform.position.x);
+                Joystick.x = Mathf.Sign(deltaX);
             }
 
             if (Mathf.Abs(deltaX) < 10.0f && Mathf.Sign(Velocity.x) == Mathf.Sign(CatalinaController.Instance.Velocity.x))
